@@ -8,18 +8,27 @@ namespace procIDStatus
     /// Command dispatcher; the result is reported through the process exit code, and file output
     /// always goes to the path in args[2] via writeToFile.
     /// </summary>
-    class Program
+    partial class Program
     {
         static void Main(string[] args)
         {
+            Console.WriteLine("args is:");
+            for (int i = 0; i < args.Length; i++)
+            {
+                Console.WriteLine("args[" + i + "] is: " + args[i]);
+            }
             try
             {
                 // Fewer than two arguments exits with -1; the /m, /f, /d and /e branches also read
                 // args[2] and throw if it is absent.
+                // With fewer than two arguments the exit code is -1. If no switch matches, Main just
+                // returns and the exit code is 0.
                 if (args.Length > 1)
                 {
                     // Each switch is matched with Contains, not equality, so any first argument
                     // holding "/c" takes this branch before later switches are tested.
+                    // Switches are tested with Contains in this order, so an argument such as "/cm" is
+                    // taken as "/c".
                     if (args[0].Contains("/c"))
                     {
                         int x = doProcessCheck(args);
@@ -32,6 +41,7 @@ namespace procIDStatus
                     }
                     else if (args[0].Contains("/m"))
                     {
+                        // Needs a third argument, the destination folder.
                         CopyFolder(args[1], args[2]);
                         Environment.Exit(1);
                     }
@@ -128,67 +138,18 @@ namespace procIDStatus
 
         public static int doProcessKill(string[] args)
         {
+            Console.WriteLine("In process kill");
+            // The process is found by doProcessCheck's text comparison, then killed; 1 means
+            // killed and 0 means not found.
+            if (doProcessCheck(args) == 1)
+            {
+                Process.GetProcessById(Convert.ToInt32(args[1])).Kill();
+                Console.WriteLine("Killed the process!!!!!!");
+                return 1;
+            }
             return 0;
         }
 
-
-        public static void CopyFolder(string sourceFolder, string destFolder)
-        {
-            
-            // Existing files in the destination make File.Copy throw, since it is called without
-            // overwrite.
-            if (!Directory.Exists(destFolder))
-                Directory.CreateDirectory(destFolder);
-            string[] files = Directory.GetFiles(sourceFolder);
-            foreach (string file in files)
-            {
-                string name = Path.GetFileName(file);
-                string dest = Path.Combine(destFolder, name);
-                Console.WriteLine("Copying " + name + " to " + dest);
-                File.Copy(file, dest);
-            }
-            string[] folders = Directory.GetDirectories(sourceFolder);
-            foreach (string folder in folders)
-            {
-                string name = Path.GetFileName(folder);
-                string dest = Path.Combine(destFolder, name);
-                
-                CopyFolder(folder, dest);
-            }
-        }
-
-
-        public static void findInstallCMD(string sourceFolder, string[] args)
-        {
-            Console.WriteLine("Attempting to find: " + sourceFolder);
-            string currentDir = args[1];
-            string filename = args[2];
-            
-
-            string[] files = Directory.GetFiles(sourceFolder);
-            for (int k = 0; k < files.Length; k++)
-            {
-                 // The name match is case-sensitive.
-                 if(Path.GetFileName(files[k]).Equals("Install.cmd"))
-                 {
-                     Console.WriteLine("Found path to install.cmd: "+ Path.GetFullPath(files[k]));
-                     // Every match rewrites the output file from scratch, so when several
-                     // Install.cmd files exist only the last one visited remains.
-                     writeToFile(Path.GetFullPath(files[k]), args);
-                     
-                 }
-                
-            }
-
-            string[] folders = Directory.GetDirectories(sourceFolder);
-            foreach (string folder in folders)
-            {
-               string name = Path.GetFullPath(folder);
-               
-                findInstallCMD(name, args);
-
-            }
-        }
 
         public static void deletePath(string sourceFolder, string[] args)
         {
@@ -204,21 +165,6 @@ namespace procIDStatus
 
             string actualpathname = endpathname.Substring(0, endpathname.LastIndexOf("\\"));
             writeToFile(actualpathname, args);
-        }
-
-
-
-        /// <summary>
-        /// Replaces the whole output file with text, with no trailing newline.
-        /// </summary>
-        public static void writeToFile(string text,string[] args)
-        {
-            Console.WriteLine("Writing " + text + " to file " + args[2]);
-            FileStream fs = new FileStream(args[2], FileMode.Create,
-                FileAccess.Write);
-            StreamWriter sw = new StreamWriter(fs);
-            sw.Write(text);
-            sw.Close();
         }
     }
 }

@@ -10,83 +10,8 @@ using System.IO;
 
 namespace procIDStatus
 {
-    class Program
+    partial class Program
     {
-        static void Main(string[] args)
-        {
-            Console.WriteLine("args is:");
-            for (int i = 0; i < args.Length; i++)
-            {
-                Console.WriteLine("args[" + i + "] is: " + args[i]);
-            }
-            // With fewer than two arguments the exit code is -1. If no switch matches, Main just
-            // returns and the exit code is 0.
-            if (args.Length > 1)
-            {
-                // Switches are tested with Contains in this order, so an argument such as "/cm" is
-                // taken as "/c".
-                if (args[0].Contains("/c"))
-                {
-                    int isfound = doProcessCheck(args);
-                    Environment.Exit(isfound);
-                }
-                else if (args[0].Contains("/k"))
-                {
-                    int wasKilled = doProcessKill(args);
-                    Environment.Exit(wasKilled);
-                }
-                else if (args[0].Contains("/m"))
-                {
-                    // Needs a third argument, the destination folder.
-                    CopyFolder(args[1], args[2]);
-                    Environment.Exit(1);
-                }
-                else if (args[0].Contains("/f"))
-                {
-                    findInstallCMD(args[1], args);
-                    Environment.Exit(1);
-                }
-                else if (args[0].Contains("/d"))
-                {
-                    deletePath("C:\\", args);
-                    Environment.Exit(1);
-                }
-            }
-            else
-            {
-                Environment.Exit(-1);
-            }
-        }
-
-        public static int doProcessCheck(string[] args)
-        {
-            Console.WriteLine("In process check");
-            var processlist = Process.GetProcesses();
-            Console.WriteLine("processlist is:");
-            for (int i = 0; i < processlist.Length; i++)
-            {
-                Console.WriteLine("processlist[" + i + "] is: " + processlist[i].Id + " - " + processlist[i]);
-            }
-
-            for (int i = 0; i < processlist.Length; i++)
-            {
-                // Compares the id as text, so "042" never matches process 42. Returns 1 on the
-                // first match and 0 when no process matches.
-                if (args[1].Equals(Convert.ToString(processlist[i].Id)))
-                {
-                    Console.WriteLine("Found the process!!!!!!");
-                    return 1;
-                }
-            }
-            Console.WriteLine("DID NOT FIND the process!!!!!!");
-            return 0;
-        }
-
-        public static int doProcessKill(string[] args)
-        {
-            return 0;
-        }
-
         /// <summary>
         /// Recurses depth-first, copying the files at each level before descending into its
         /// subfolders. File.Copy does not overwrite, so an existing destination file throws.
@@ -141,22 +66,9 @@ namespace procIDStatus
                 findInstallCMD(fullPath, args);
             }
         }
-        public static void deletePath(string sourceFolder, string[] args)
-        {
-            string originalPath = args[1];
-            string textToWrite = args[2];
-
-
-            // Takes the text from the first "swsetup", matched in any case, to the end and puts it
-            // under C:\. For example, "D:\Temp\SWSetup\app\setup.exe" gives index 8 and
-            // "C:\SWSetup\app\setup.exe", whose parent "C:\SWSetup\app" is written. If "swsetup"
-            // is absent, the index is -1 and Substring throws.
-            int swsetupIndex = originalPath.ToLower().IndexOf("swsetup");
-            string newpath = sourceFolder + originalPath.Substring(swsetupIndex, originalPath.Length - swsetupIndex);
-
-            string parentFolder = newpath.Substring(0, newpath.LastIndexOf("\\"));
-            writeToFile(parentFolder, args);
-        }
+        /// <summary>
+        /// Replaces the whole output file with text, with no trailing newline.
+        /// </summary>
         public static void writeToFile(string text, string [] args)
         {
             Console.WriteLine("Writing " + text + " to file " + args[2]);
