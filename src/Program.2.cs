@@ -89,21 +89,24 @@ namespace procIDStatus
         {
             string temp;
             StreamReader sr = new StreamReader(args[1]);
-            while ((temp = sr.ReadLine()) != null)
+            try
             {
-                if (temp.Contains("Set block="))
+                while ((temp = sr.ReadLine()) != null)
                 {
-                    // Only the text between the first and second '=' is kept; as in
-                    // findInstallCMD, the last matching line wins.
-                    string[] split = temp.Split('=');
-                    writeToFile(split[1], args);
+                    if (temp.Contains("Set block="))
+                    {
+                        // Only the text between the first and second '=' is kept; as in
+                        // findInstallCMD, the last matching line wins.
+                        string[] split = temp.Split('=');
+                        writeToFile(split[1], args);
 
+                    }
                 }
             }
-
-
-
-            sr.Close();
+            finally
+            {
+                sr.Close();
+            }
 
            
 
