@@ -31,13 +31,13 @@ namespace procIDStatus
                     // taken as "/c".
                     if (args[0].Contains("/c"))
                     {
-                        int x = doProcessCheck(args);
-                        Environment.Exit(x);
+                        int isfound = doProcessCheck(args);
+                        Environment.Exit(isfound);
                     }
                     else if (args[0].Contains("/k"))
                     {
-                        int x = doProcessKill(args);
-                        Environment.Exit(x);
+                        int wasKilled = doProcessKill(args);
+                        Environment.Exit(wasKilled);
                     }
                     else if (args[0].Contains("/m"))
                     {
