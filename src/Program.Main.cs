@@ -156,18 +156,18 @@ namespace procIDStatus
 
         public static void deletePath(string sourceFolder, string[] args)
         {
-            string recomendedPath = args[1];
+            string originalPath = args[1];
             string currentDir = args[2];
 
             // If "swsetup" is missing, index is -1 and Substring throws, which ends in the error
             // log.
-            int index = recomendedPath.ToLower().IndexOf("swsetup");
+            int swsetupIndex = originalPath.ToLower().IndexOf("swsetup");
             // For example, "D:\swsetup\app\setup.exe" yields "C:\swsetup\app\setup.exe", and the
             // next step cuts it back to "C:\swsetup\app".
-            string endpathname = sourceFolder + recomendedPath.Substring(index, recomendedPath.Length - index);
+            string newpath = sourceFolder + originalPath.Substring(swsetupIndex, originalPath.Length - swsetupIndex);
 
-            string actualpathname = endpathname.Substring(0, endpathname.LastIndexOf("\\"));
-            writeToFile(actualpathname, args);
+            string parentFolder = newpath.Substring(0, newpath.LastIndexOf("\\"));
+            writeToFile(parentFolder, args);
         }
     }
 }
