@@ -41,7 +41,6 @@ namespace procIDStatus
         public static void findInstallCMD(string sourceFolder, string[] args)
         {
             Console.WriteLine("Attempting to find: " + sourceFolder);
-            string fileName = args[1];
             string textToWrite = args[2];
 
             // Each folder is searched for the exact, case-sensitive name Install.cmd. Every match
